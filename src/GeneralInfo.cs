@@ -172,11 +172,11 @@ public static class GeneralInfo
 		totalZetium += 5;
 	}
 
-	public static bool getUnlocked(int world, int level, bool bonus) {
+	public static bool getUnlocked(int world, int level, bool bonus = false) {
 		return PlayerPrefs.GetInt(unlockedLevelPrefName(world, level, bonus), 0) == 1;
 	}
 
-	public static void unlockLevel(int world, int level, bool bonus) {
+	public static void unlockLevel(int world, int level, bool bonus = false) {
 		PlayerPrefsExts.SetIntAndSave (unlockedLevelPrefName (world, level, bonus), 1);
 	}
 
@@ -493,7 +493,7 @@ public static class GeneralInfo
 	private static bool _musicOn = true;
 	public static Vector3 hackedRotation;
 
-	public static bool playedLevel(int world, int level, bool bonus) {
+	public static bool playedLevel(int world, int level, bool bonus = false) {
 		return PlayerPrefs.GetInt (playedLevelPrefName (world, level, bonus), 0) == 1;
 	}
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using EnumeratorUtils;
 using Scripts.Utils;
 
 public class RotateOnTrigger : OnTriggerMonoBehaviour {

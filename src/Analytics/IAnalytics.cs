@@ -1,6 +1,6 @@
 using UnityEngine;
 using Menu;
-using Level = Data.Level;
+using Level = Analytics.Data.Level;
 
 namespace Analytics {
   /// <summary>

@@ -1,5 +1,3 @@
-using Analytics.Component;
-using Analytics.Data;
 using Menu;
 using Menu.Popups;
 using Utils;

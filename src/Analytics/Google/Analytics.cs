@@ -47,7 +47,7 @@ namespace Analytics.Google {
 			var accountId = "UA-00000000-0";
 			var clientId_ = clientId;
 			var appName = "Orborun";
-			var appVersion = Data.Version.Number;
+			var appVersion = global::Data.Version.Number;
 			// These indexes must match the custom metric slots set up in the Analytics property;
 			// moving one puts values into another slot.
 			var metricIndexes = new Dictionary<IMetric, uint> {
@@ -63,7 +63,7 @@ namespace Analytics.Google {
 				{Dimension.skin, 3},
 				{Dimension.death, 4},
 			};
-			const string url = "http://www.google-analytics.com/collect";
+			var url = Environment.GetEnvironmentVariable("GOOGLE_ANALYTICS_URL") ?? "http://www.google-analytics.com/collect";
 			
 			client = new Client(accountId, clientId_, appName, appVersion, metricIndexes, dimensionIndexes, url);
 			business = new Business(client);

@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.beltelor.google_universal_analytics;
-using com.beltelor.utils;
 using Data;
 using Menu;
 using Utils;
-using Utils.Game;
-using Vectrosity;
 using Client = com.beltelor.google_universal_analytics.Client;
 
 namespace Analytics.Google {

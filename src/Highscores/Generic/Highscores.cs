@@ -1,5 +1,4 @@
 using System;
-using Analytics.Data;
 using Highscores;
 using Menu;
 using Menu.Popups;

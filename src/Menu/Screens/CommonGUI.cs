@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boomlagoon;
-using Social.GooglePlus;
 using Menu;
 using Utils;
 

@@ -1,5 +1,4 @@
 using Scripts.Menu;
-using Settings;
 using UnityEngine;
 
 namespace Menu.Screens

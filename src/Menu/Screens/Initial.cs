@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.Assets.Scripts.Utils;
 using UnityEngine;
 using Utils;
 

@@ -669,7 +669,7 @@ namespace Menu.Screens
             // granted on every death from that count on.
             if (GeneralInfo.registerDeath() >= 100)
             {
-                Highscores.Highscores.Instance.achieve(Highscores.Data.Achievement.Die100Times);
+                Highscores.Highscores.Instance.achieve(Data.Achievement.Die100Times);
             }
 
             Analytics.instance.get.design.levelDied(new Analytics.Data.Level(world, level, bonus), position, MP.fell);

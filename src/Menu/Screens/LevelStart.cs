@@ -1,4 +1,3 @@
-using Analytics.Data;
 using Menu;
 using Scripts.Menu;
 using UnityEngine;

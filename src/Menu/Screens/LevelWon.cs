@@ -1,4 +1,4 @@
-using Analytics.Data;
+using static Analytics.Data;
 using Assets.Scripts.Menu;
 using Data;
 using Highscores;

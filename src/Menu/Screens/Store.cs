@@ -4,7 +4,7 @@ using Menu.Popups;
 using Menu.Screens.Components;
 using Scripts.Menu;
 using Store;
-using Store.Data;
+using static Store.Data;
 using UnityEngine;
 using Utils;
 

@@ -18,7 +18,7 @@ namespace Menu.Screens
         private float cooldown = 0.5f;
 
         public Tutorial(ScreenBase previous, int world, int level, bool bonus, int tutorialNumber)
-            : base(previous, world, level, bonus, show_cods:true, show_boosts:true, show_zetium:true)
+            : base(previous, world, level, bonus)
         {
             this.tutorialId = tutorialNumber;
             // Freezes game time while the hint is up, so the cooldown below has to use
@@ -49,7 +49,7 @@ namespace Menu.Screens
 
         protected override void pauseAction()
         {
-            menu.screen = new Menu.Screens.LevelRun(previous, world, level, bonus);
+            menu.screen = new LevelRun(previous, world, level, bonus);
         }
 
         public override void goBack()
@@ -132,7 +132,7 @@ namespace Menu.Screens
                     {
                         // Setting menu.screen from inside OnGUI leaves this screen at once;
                         // nothing is drawn for it.
-                        menu.screen = new Menu.Screens.LevelRun(previous, world, level, bonus);
+                        menu.screen = new LevelRun(previous, world, level, bonus);
                     }
                     break;
 
@@ -159,7 +159,7 @@ namespace Menu.Screens
                 // Tutorial 6 has no image and returns to the level at once; the tutor6 field is
                 // never loaded.
                 case 6:
-                    menu.screen = new Menu.Screens.LevelRun(previous, world, level, bonus);
+                    menu.screen = new LevelRun(previous, world, level, bonus);
                     break;
                 case 7:
                     if (tutor7 == null)
