@@ -48,16 +48,22 @@ namespace UnityEngine {
         }
 
         public static Object Instantiate(Object original) {
-            var go = original is Component ? ((Component)original).gameObject : (GameObject)original;
-            return Instantiate(original, go.transform.position, go.transform.rotation);
+            var go = original is Component ? ((Component)original).gameObject : original as GameObject;
+            return go == null ? Instantiate(original, Vector3.zero, Quaternion.identity) : Instantiate(original, go.transform.position, go.transform.rotation);
         }
 
         /// <summary>
-        /// Copies the whole tree of the original (a template from Resources or a scene object).
+        /// Copies the whole tree of the original (a template from Resources or a scene object); any
+        /// other object, such as a texture, is copied alone.
         /// </summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
             var component = original as Component;
-            var source = component != null ? component.gameObject : (GameObject)original;
+            var source = component != null ? component.gameObject : original as GameObject;
+            if (source == null) {
+                var clone = (Object)original.MemberwiseClone();
+                clone.name = original.name + "(Clone)";
+                return clone;
+            }
             var copies = new Dictionary<Object, Object>();
             var copy = GameObject.copyTree(source, null, copies);
             copy.name = source.name + "(Clone)";
