@@ -125,13 +125,13 @@ static class Program {
     /// <summary>
     /// The unwritten level scene and its physics contact: makes an object carrying the behaviour
     /// where the ball is, sets the fields given, gives each reference field left empty a new object
-    /// of its own, then sends OnTriggerEnter with the ball's collider.
+    /// of its own, then sends OnTriggerEnter with the ball's collider. Returns the object.
     /// </summary>
-    static void touch(string behaviourName, IEnumerable<string> fields) {
+    internal static GameObject touch(string behaviourName, IEnumerable<string> fields) {
         var ball = GameObject.FindWithTag(GeneralInfo.TAG_PLAYER);
         if (ball == null) {
             Console.WriteLine("There is no player ball to touch anything.");
-            return;
+            return null;
         }
         var type = typeof(GeneralInfo).Assembly.GetTypes().First(t => t.Name == behaviourName && typeof(MonoBehaviour).IsAssignableFrom(t));
         var target = new GameObject(behaviourName);
@@ -146,6 +146,7 @@ static class Program {
         }
         Console.WriteLine("The ball touches " + behaviourName + ".");
         Host.Send(target, "OnTriggerEnter", ball.collider);
+        return target;
     }
 
     static object parse(Type type, string text) {
