@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable {
         restart();
     }
 
-    public void Dispose() {
+    public virtual void Dispose() {
         if (Directory.Exists(prefsFolder)) Directory.Delete(prefsFolder, true);
     }
 
