@@ -144,7 +144,6 @@ namespace UnityEngine {
                 }
                 return new Vector3(wrap(ex * Mathf.Rad2Deg), wrap(ey * Mathf.Rad2Deg), wrap(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         static float wrap(float degrees) {
@@ -324,6 +323,5 @@ namespace UnityEngine {
     }
 
     public struct RaycastHit {
-        public Vector3 point;
     }
 }

@@ -143,8 +143,6 @@ namespace UnityEngine {
 
         public GameObject gameObject { get { return this; } }
 
-        public bool activeSelf { get { return active; } }
-
         public bool activeInHierarchy {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
@@ -238,8 +236,6 @@ namespace UnityEngine {
             get { return gameObject.name; }
             set { gameObject.name = value; }
         }
-
-        public string tag { get { return gameObject.tag; } }
 
         public bool CompareTag(string value) {
             return gameObject.CompareTag(value);
