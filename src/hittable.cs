@@ -12,8 +12,8 @@ public class hittable : MonoBehaviour {
 			Destroy(gameObject);
 			Destroy(col.gameObject);
 			ps = Instantiate(ps, transform.position, Quaternion.identity) as GameObject;
-			// Update destroys the spawned effect after 3 seconds.
-			psDelay = 3;
+			// This object goes before its Update could count down, so the effect is timed to go in 3 seconds.
+			Destroy(ps, 3);
 		}
 	}
 	void Update () {

@@ -3,12 +3,25 @@ using Xunit;
 
 public class ProgressTests : GameTest {
     [Fact]
-    public void AnUnlockedLevelIsStillUnlockedAfterARelaunch() {
-        launch();
+    public void UnlocksCoinsZetiumStarsAndTheActiveRobotAndSkinAreThereOnTheNextLaunch() {
+        toWorlds();
+        click("coin1");
+        for (var i = 0; i < 6; i++) click("crystal");
+        Assert.True(GeneralInfo.unlockRobot(2));
+        Assert.True(GeneralInfo.unlockSkin(2, 4));
+        GeneralInfo.setStarsAndCheckForAward(new Analytics.Data.Level(1, 1, false), 3);
         GeneralInfo.unlockLevel(1, 7);
 
+        // These are saved at once, so they outlast a launch that ends without quitting.
         restart();
+        toWorlds();
 
+        Assert.Contains("98500", texts);
+        Assert.Contains("1", texts);
+        Assert.False(GeneralInfo.robotLocked(2));
+        Assert.Equal(2, GeneralInfo.activeRobot);
+        Assert.Equal(4, GeneralInfo.activeBall[2]);
+        Assert.Equal(3, GeneralInfo.getStars(1, 1));
         Assert.True(GeneralInfo.getUnlocked(1, 7));
         Assert.False(GeneralInfo.getUnlocked(1, 8));
     }

@@ -13,6 +13,7 @@ namespace UnityEngine {
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
+        static readonly List<KeyValuePair<Object, float>> timedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
         static string levelToLoad;
         static bool quitAsked;
@@ -45,6 +46,7 @@ namespace UnityEngine {
             scene.Clear();
             coroutines.Clear();
             toDestroy.Clear();
+            timedDestroys.Clear();
             drawn.Clear();
             errors.Clear();
             levelToLoad = null;
@@ -221,7 +223,13 @@ namespace UnityEngine {
             toDestroy.Add(o);
         }
 
+        internal static void destroyAt(Object o, float time) {
+            timedDestroys.Add(new KeyValuePair<Object, float>(o, time));
+        }
+
         static void destroyPending() {
+            toDestroy.AddRange(timedDestroys.Where(d => d.Value <= Time.time).Select(d => d.Key));
+            timedDestroys.RemoveAll(d => d.Value <= Time.time);
             while (toDestroy.Count > 0) {
                 var o = toDestroy[0];
                 toDestroy.RemoveAt(0);

@@ -104,6 +104,13 @@ namespace UnityEngine {
             if (alive(o)) Host.destroyLater(o);
         }
 
+        /// <summary>
+        /// The object goes at the end of the first frame that is the given seconds of game time on.
+        /// </summary>
+        public static void Destroy(Object o, float seconds) {
+            if (alive(o)) Host.destroyAt(o, Time.time + seconds);
+        }
+
         public static void DontDestroyOnLoad(Object o) {
             var go = o is Component ? ((Component)o).gameObject : o as GameObject;
             if (go != null) go.keepOnLoad = true;

@@ -30,7 +30,10 @@ namespace Menu.Screens
 		{
 			// Resets the camera, since the pan left it moved when leaving this screen.
 			camera.transform.position = cameraPosOrigin;
-			menu.StartCoroutine (this.blink (blinkInterval));
+			// Back from the quit question the prompt is still blinking; a second blink would upset it.
+			if (!blinkingEnabled) {
+				menu.StartCoroutine (this.blink (blinkInterval));
+			}
 		}
 
 		public override void Update ()
