@@ -119,10 +119,7 @@ public class AnalyticsTests : GameTest {
     [Fact]
     public void EveryEventOfAPlayReachesBothBackendsUnderOneClientIdKeptAcrossLaunches() {
         Environment.SetEnvironmentVariable("GOOGLE_ANALYTICS_URL", collector.url);
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try {
+        var log = console(() => {
             toWorlds();
             click("buttons/btn_more");
             click("buttons/btn_music_on");
@@ -135,10 +132,8 @@ public class AnalyticsTests : GameTest {
             var started = collector.next(h => h["ea"] == "started");
             Assert.Equal(new[] { clientId, "level", "w1:l5", "PC", "1", "1" },
                 new[] { "cid", "ec", "el", "cd1", "cd2", "cd3" }.Select(k => started[k]));
-        } finally {
-            Console.SetOut(console);
-        }
-        Assert.Contains("GameAnalytics GA_Event: event_id=music:disabled", output.ToString());
-        Assert.Contains("GameAnalytics GA_Event: event_id=level:started:w1:l5:PC", output.ToString());
+        });
+        Assert.Contains("GameAnalytics GA_Event: event_id=music:disabled", log);
+        Assert.Contains("GameAnalytics GA_Event: event_id=level:started:w1:l5:PC", log);
     }
 }

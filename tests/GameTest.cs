@@ -35,6 +35,8 @@ public abstract class GameTest : IDisposable {
         setStatic(typeof(GeneralInfo), "prepared", false);
         setStatic(typeof(Analytics.instance), "_instance", null);
         setStatic(typeof(Highscores.Highscores), "_instance", null);
+        // Completions queued in the last launch go with it.
+        ((System.Collections.IList)typeof(Loom).GetField("queued", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         GeneralInfo.StartedFromLevel = false;
         GeneralInfo.selectedWorld = 0;
         Host.Launch();
@@ -57,6 +59,15 @@ public abstract class GameTest : IDisposable {
         seconds(3.1f);
         press(KeyCode.Space);
         seconds(0.6f);
+    }
+
+    /// <summary>
+    /// Starts straight in a level scene and leaves its prompt with a key; the ball rolls.
+    /// </summary>
+    protected void roll(string scene = "Level1_5") {
+        launch(scene);
+        press(KeyCode.Space);
+        seconds(0.2f);
     }
 
     protected static void frames(int count) {
@@ -86,4 +97,19 @@ public abstract class GameTest : IDisposable {
     protected static IEnumerable<string> texts { get { return Host.drawn.Where(d => d.text != null).Select(d => d.text); } }
 
     protected static IEnumerable<string> textures { get { return Host.drawn.Where(d => d.texture != null).Select(d => d.texture); } }
+
+    /// <summary>
+    /// What the action printed: the log lines, analytics events and opened links.
+    /// </summary>
+    protected static string console(Action action) {
+        var output = new StringWriter();
+        var standard = Console.Out;
+        Console.SetOut(output);
+        try {
+            action();
+        } finally {
+            Console.SetOut(standard);
+        }
+        return output.ToString();
+    }
 }

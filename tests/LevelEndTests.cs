@@ -6,12 +6,6 @@ using Utils;
 using Xunit;
 
 public class LevelEndTests : GameTest {
-    void roll(string scene) {
-        launch(scene);
-        press(KeyCode.Space);
-        seconds(0.2f);
-    }
-
     /// <summary>
     /// Rolls for the given time, reaches the end and waits for the result rows to slide in.
     /// </summary>

@@ -6,13 +6,6 @@ using Xunit;
 public class LevelRunTests : GameTest {
     static Rigidbody ball { get { return LevelInfo.robot.rigidbody; } }
 
-    void roll(string scene = "Level1_5", int robot = 1) {
-        launch(scene);
-        GeneralInfo.setActiveBall(robot, 1);
-        press(KeyCode.Space);
-        seconds(0.2f);
-    }
-
     [Fact]
     public void AKeyOnThePromptRollsTheBallAndTheClockRuns() {
         launch("Level1_5");
@@ -49,7 +42,10 @@ public class LevelRunTests : GameTest {
     }
 
     Vector3 fireAbility(int robot) {
-        roll(robot: robot);
+        launch("Level1_5");
+        GeneralInfo.setActiveBall(robot, 1);
+        press(KeyCode.Space);
+        seconds(0.2f);
         seconds(1);
         var before = ball.velocity;
         Host.Hold(KeyCode.Space);

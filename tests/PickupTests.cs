@@ -8,12 +8,6 @@ public class PickupTests : GameTest {
 
     static MovementProps movement { get { return ((LevelRun)screen).getMovementProps(); } }
 
-    void roll(string scene = "Level1_5") {
-        launch(scene);
-        press(KeyCode.Space);
-        seconds(1);
-    }
-
     static readonly string[] none = new string[0];
 
     static void touchAgain(GameObject target) {
@@ -23,6 +17,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void CoinsAndKeysCountOnceForTheLevelAndTheTotal() {
         roll();
+        seconds(0.8f);
         var coins = GeneralInfo.totalCoins;
         var coin = Program.touch("coin", new[] { "coinValue=5" });
         touchAgain(coin);
@@ -42,6 +37,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void ABoostSpeedsUpAlongTheHeadingOnceWhileTheBallJumps() {
         roll();
+        seconds(0.8f);
         var speed = ball.velocity.magnitude;
         var boost = Program.touch("collectable", new[] { "power=60" });
         frames(1);
@@ -56,6 +52,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void ALiftSetsTheVelocityOnlyOnceInTwoSeconds() {
         roll();
+        seconds(0.8f);
         var lift = Program.touch("LiftUp", new[] { "vectorToLift=0,10,5" });
         Assert.Equal(new Vector3(0, 10, 5), ball.velocity);
 
@@ -70,6 +67,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void AWormholeMovesTheBallToItsExitAtTheSpawnSpeed() {
         roll();
+        seconds(0.8f);
         Assert.True(LevelInfo.robot.transform.position.z > 5);
         Program.touch("wormholeColider", new[] { "spawnSpeed=20" });
 
@@ -83,6 +81,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void ARunZoneTurnsTheBallIntoARunningRobotUntilItLeaves() {
         roll();
+        seconds(0.8f);
         var zone = Program.touch("RunZone", none);
         var robot = LevelInfo.robot.GetComponent<ballMeta>().actualBall;
         Assert.True(movement.running);
@@ -100,6 +99,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void FastBallsBreakGlassForPointsOrLosePointsOnEvilGlass() {
         roll();
+        seconds(0.8f);
         var glass = Program.touch("BreakOnTriger", none).GetComponent<BreakOnTriger>();
         Assert.Equal(50, LevelInfo.points);
         Assert.False(glass.partToHide.renderer.enabled);
@@ -114,6 +114,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void SlowBallsTurnGlassSolid() {
         roll();
+        seconds(0.8f);
         ball.velocity = new Vector3(0, 0, 4);
         var glass = Program.touch("BreakOnTriger", none).GetComponent<BreakOnTriger>();
 
@@ -125,6 +126,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void AButtonSwapsItsParticlesOnce() {
         roll();
+        seconds(0.8f);
         var button = Program.touch("ButtonOnCollision", none).GetComponent<ButtonOnCollision>();
         Assert.False(button.particleSystemToDisable.gameObject.activeInHierarchy);
         Assert.True(button.particleSystemToEnable.gameObject.activeInHierarchy);
@@ -138,6 +140,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void AFallLosesAboutThreeSecondsLater() {
         roll();
+        seconds(0.8f);
         Program.touch("FallOnColide", none);
         Assert.True(movement.fell);
         Assert.Equal("fall", LevelInfo.robot.GetComponent<ballMeta>().actualBall.animation.clip);
@@ -151,6 +154,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void TheEndWinsAndStopsTheClockAndTheCrashCheck() {
         roll();
+        seconds(0.8f);
         var end = Program.touch("EndColider", none);
         Assert.True(LevelInfo.won);
         Assert.False(end.collider.enabled);
@@ -180,6 +184,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void HoldingTheSlowdownOfRobot1HalvesTheCrashLimit() {
         roll();
+        seconds(0.8f);
         GeneralInfo.setActiveBall(1, 1);
         Host.Hold(KeyCode.Space);
         frames(1);
@@ -195,6 +200,7 @@ public class PickupTests : GameTest {
     [Fact]
     public void TheLastHazardLevelNeverCrashesASlowBall() {
         roll("Level3_30");
+        seconds(0.8f);
         ball.velocity = new Vector3(0, 0, 1);
         frames(5);
         Assert.False(LevelInfo.crashed);

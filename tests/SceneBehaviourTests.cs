@@ -3,12 +3,6 @@ using Utils;
 using Xunit;
 
 public class SceneBehaviourTests : GameTest {
-    void roll() {
-        launch("Level1_5");
-        press(KeyCode.Space);
-        seconds(0.2f);
-    }
-
     static T place<T>() where T : Component {
         return new GameObject(typeof(T).Name).AddComponent<T>();
     }

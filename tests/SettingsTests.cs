@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Menu.Screens;
 using UnityEngine;
 using Xunit;
@@ -78,21 +76,15 @@ public class SettingsTests : GameTest {
         Assert.IsType<Credits>(screen);
         Assert.Contains("credits", textures);
 
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try {
-            // The hotspots over the picture: the studio's name, then the two icons below right.
+        // The hotspots over the picture: the studio's name, then the two icons below right.
+        var log = console(() => {
             Host.Click(300, 250);
             frames(1);
             Host.Click(760, 490);
             frames(1);
             Host.Click(860, 490);
             frames(1);
-        } finally {
-            Console.SetOut(console);
-        }
-        var log = output.ToString();
+        });
         Assert.Contains("Opening URL: " + Data.Links.WEB, log);
         Assert.Contains("Opening URL: " + Data.Links.FACEBOOK, log);
         Assert.Contains("Opening URL: " + Data.Links.TWITTER, log);
