@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop, with its static services (Time, Application,
 // Screen, Debug, SystemInfo). Host is the stand-in's own class for the program that plays the
-// engine's part: it loads a scene, steps frames, feeds input and reads what a frame drew.
+// engine's part: it loads a scene, steps frames, feeds input and reads what a frame drew. The
+// screen is 1280 by 720.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,11 +63,6 @@ namespace UnityEngine {
         /// </summary>
         public static void LoadScene(string name) {
             buildScene(name);
-        }
-
-        public static void SetScreen(int width, int height) {
-            Screen.width = width;
-            Screen.height = height;
         }
 
         public static void Press(KeyCode key) {
@@ -328,8 +324,8 @@ namespace UnityEngine {
     }
 
     public static class Screen {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
+        public static int width { get { return 1280; } }
+        public static int height { get { return 720; } }
         public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; }

@@ -16,13 +16,6 @@ namespace UnityEngine {
             return new Vector3(v.x, v.y, 0);
         }
 
-        public static implicit operator Vector2(Vector3 v) {
-            return new Vector2(v.x, v.y);
-        }
-
-        public override string ToString() {
-            return string.Format("({0:F1}, {1:F1})", x, y);
-        }
     }
 
     public struct Vector3 {
@@ -221,10 +214,6 @@ namespace UnityEngine {
             var t = Vector3.Cross(u, v) * 2;
             return v + t * q.w + Vector3.Cross(u, t);
         }
-
-        public override string ToString() {
-            return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-        }
     }
 
     public static class Mathf {
@@ -289,15 +278,8 @@ namespace UnityEngine {
         public static Color white { get { return new Color(1, 1, 1); } }
     }
 
-    /// <summary>
-    /// One shared generator; setting seed makes the sequence repeat.
-    /// </summary>
     public static class Random {
-        static System.Random generator = new System.Random();
-
-        public static int seed {
-            set { generator = new System.Random(value); }
-        }
+        static readonly System.Random generator = new System.Random();
 
         public static float value { get { return (float)generator.NextDouble(); } }
 
