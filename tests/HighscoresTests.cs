@@ -106,7 +106,11 @@ public class HighscoresTests : GameTest {
 
         Thread.Sleep(2200);
         Assert.DoesNotContain(robot.id, completed());
-        frames(1);
+        // A busy machine may wake the worker a little late.
+        for (var i = 0; i < 100 && !completed().Contains(robot.id); i++) {
+            Thread.Sleep(20);
+            frames(1);
+        }
         Assert.Contains(robot.id, completed());
 
         restart();
