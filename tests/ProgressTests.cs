@@ -3,10 +3,10 @@ using Xunit;
 
 public class ProgressTests : GameTest {
     [Fact]
-    public void UnlocksCoinsZetiumStarsAndTheActiveRobotAndSkinAreThereOnTheNextLaunch() {
-        toWorlds();
-        click("coin1");
-        for (var i = 0; i < 6; i++) click("crystal");
+    public void UnlocksStarsAndTheActiveRobotAndSkinAreThereOnTheNextLaunch() {
+        launch();
+        GeneralInfo.totalCoins = 1500;
+        GeneralInfo.totalZetium = 40;
         Assert.True(GeneralInfo.unlockRobot(2));
         Assert.True(GeneralInfo.unlockSkin(2, 4));
         GeneralInfo.setStarsAndCheckForAward(new Analytics.Data.Level(1, 1, false), 3);
@@ -14,10 +14,10 @@ public class ProgressTests : GameTest {
 
         // These are saved at once, so they outlast a launch that ends without quitting.
         restart();
-        toWorlds();
+        launch();
 
-        Assert.Contains("98500", texts);
-        Assert.Contains("1", texts);
+        Assert.Equal(0, GeneralInfo.totalCoins);
+        Assert.Equal(1, GeneralInfo.totalZetium);
         Assert.False(GeneralInfo.robotLocked(2));
         Assert.Equal(2, GeneralInfo.activeRobot);
         Assert.Equal(4, GeneralInfo.activeBall[2]);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop, with its static services (Time, Application,
 // Screen, Debug, SystemInfo). Host is the stand-in's own class for the program that plays the
 // engine's part: it loads a scene, steps frames, feeds input and reads what a frame drew. The
-// screen is 1280 by 720.
+// screen is 1280 by 720, and the player is a released build, not a development one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -342,7 +342,7 @@ namespace UnityEngine {
     }
 
     public static class Debug {
-        public static bool isDebugBuild { get { return true; } }
+        public static bool isDebugBuild { get { return false; } }
 
         public static void Log(object message) {
             Console.WriteLine(message == null ? "Null" : message.ToString());
