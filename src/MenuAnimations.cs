@@ -50,12 +50,12 @@ public class MenuAnimations : MonoBehaviour
 		}
 		if (currentState==TO_ROBOT) {
 			// Clears the roll spin so the robot stands upright while it changes shape.
-			transform.rotation=new Quaternion(0,0,0,0);	
+			transform.rotation=Quaternion.identity;	
 			if (objToScale.transform.localScale.z>0.001f)
 				objToScale.transform.localScale-=new Vector3(0,0,Mathf.Min(objToScale.transform.localScale.z-0.001f,0.3f));
 			// Waits for the transform clip to finish before switching to the run loop.
 			if (!animation.isPlaying) {
-				transform.rotation=new Quaternion(0,0,0,0);
+				transform.rotation=Quaternion.identity;
 				animation.Play("run");
 				currentState=RUNNING;
 				trailObj.renderer.enabled=false;

@@ -112,12 +112,10 @@ public class ChangeMatText : MonoBehaviour {
 		}
 		else
 		{
-            // Keeps the card-side name; CS.selectedRobotMaterialName is overwritten with a skin
-            // material name here.
             CS.robot.GetComponent<robotRenderer>().rendererGameObject.renderer.material = Resources.Load("BallMats/" + robotNameOrSkinMaterialName) as Material;
             CS.skinLocked = currentLocked;
 			CS.spinnedBall[CS.spinnedRobot] = skinNr;
-			CS.selectedRobotMaterialName = robotNameOrSkinMaterialName;
+			CS.selectedSkinMaterialName = robotNameOrSkinMaterialName;
 		}
     }
     

@@ -124,6 +124,13 @@ public class AnalyticsTests : GameTest {
             click("buttons/btn_more");
             click("buttons/btn_music_on");
             var clientId = collector.next(h => h["ec"] == "options")["cid"];
+            GeneralInfo.totalZetium = 40;
+            GeneralInfo.unlockRobot(2);
+            click("buttons/btn_orbots");
+            frames(2);
+            press(KeyCode.JoystickButton4);
+            press(KeyCode.JoystickButton0);
+            Assert.Equal("robot", collector.next(h => h["ea"] == "robot-used")["ec"]);
 
             restart();
             launch("Level1_5");

@@ -1,3 +1,4 @@
+using System.Linq;
 using Menu.Screens;
 using UnityEngine;
 using Utils;
@@ -11,6 +12,8 @@ public class LevelRunTests : GameTest {
         launch("Level1_5");
         Assert.IsType<LevelStart>(screen);
         Assert.Contains("Press any key to roll!", texts);
+        var sound = Host.drawn.Last(d => d.texture == "buttons/btn_sound_on").rect;
+        Assert.True(sound.x + sound.width <= Host.drawn.Last(d => d.texture == "buttons/btn_pause").rect.x);
 
         press(KeyCode.Space);
         frames(2);

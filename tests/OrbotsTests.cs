@@ -1,3 +1,4 @@
+using System.Linq;
 using Menu.Screens;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,9 @@ public class OrbotsTests : GameTest {
         toOrbots();
         press(KeyCode.JoystickButton11);
         Assert.Contains("1000 to unlock", texts);
+        var details = (skinDetails)Object.FindObjectsOfType(typeof(skinDetails)).Single();
+        Assert.Equal("robotNr1SciFi2", details.selectedSkinMaterialName);
+        Assert.Equal("robot_no1", details.selectedRobotMaterialName);
 
         click("buttons/btn_unlock");
         frames(1);

@@ -14,9 +14,8 @@ namespace Analytics {
 		void prepareError(string logString, string stackTrace, LogType type) {
 			var pos = logString.IndexOf('\n');
 			
-			// The title is the first line, including its newline; the full text and stack trace go
-			// into the message.
-			var title = pos == -1 ? logString : logString.Substring(0, pos + 1);
+			// The title is the first line; the full text and stack trace go into the message.
+			var title = pos == -1 ? logString : logString.Substring(0, pos);
 			var message = string.Format("{0}\n\nStacktrace:\n{1}", logString, stackTrace);
 
 			error(title, message, type);

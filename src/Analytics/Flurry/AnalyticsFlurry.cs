@@ -221,9 +221,7 @@ namespace Analytics.Flurry {
         }
 
         public void unlockSkinBuyCoinsPopup(int robot, int skin, int neededCoins) {
-            // This event name is the same one the robot zetium popup uses, so the two are only
-            // told apart by their parameters.
-            Flurry.log("unlock-robot-buy-zetium-popup", P_ROBOT, robot, P_SKIN, skin, P_NEEDED_COINS, neededCoins);
+            Flurry.log("unlock-skin-buy-coins-popup", P_ROBOT, robot, P_SKIN, skin, P_NEEDED_COINS, neededCoins);
         }
 
         public void robotUsed(int robot, int skin) {
@@ -273,9 +271,7 @@ namespace Analytics.Flurry {
             var paramaters = toDict(levelData);
             paramaters.Add(P_STARS, stars.ToString());
             
-            // This logs under the same event name as levelFinished, so the two are only told apart
-            // by when they are called.
-            Flurry.log("level-finished", paramaters);
+            Flurry.log("level-star-unlocked", paramaters);
         }
 
         public void levelRetryClicked(Data.Level levelData) {

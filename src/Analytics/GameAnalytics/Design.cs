@@ -175,8 +175,7 @@ namespace Analytics.GameAnalytics {
 		}
 		
 		public void unlockSkinBuyCoinsPopup(int robot, int skin, int neededCoins) {
-			// The skin popup reuses the "buy-zetium-popup" suffix while its value is a coin count.
-			GA.API.Design.NewEvent(unlockSkinEventName(robot, skin, BUY_ZETIUM_POPUP), neededCoins);
+			GA.API.Design.NewEvent(unlockSkinEventName(robot, skin, "buy-coins-popup"), neededCoins);
 		}
 		
 		string unlockSkinEventName(int robot, int skin, string name) {

@@ -18,6 +18,7 @@ namespace Analytics.Google {
 		const string STARTED = "started";
 		const string CLICKED = "clicked";
 		const string SUCCESS = "success";
+		const string ROBOT = "robot";
 		const string UNLOCK_ROBOT = "unlock-robot";
 		const string UNLOCK_SKIN = "unlock-skin";
 		const string UNLOCK_LEVEL = "unlock-level";
@@ -136,9 +137,7 @@ namespace Analytics.Google {
 		}
 
 		public void robotUsed(int robot, int skin) {
-			// A null category is passed, so what ends up in the hit depends on how Client handles
-			// it.
-			client.Event(null, "robot-used", robotLabel(robot, skin));
+			client.Event(ROBOT, "robot-used", robotLabel(robot, skin));
 		}
 
 		string robotLabel(int robot) {

@@ -59,6 +59,7 @@ namespace Highscores.Generic
 		protected override void registerValue(String name, int value)
 		{
 			UnityEngine.Debug.Log("registering leaderboard " + name + " value: " + value);
+			Utils.PlayerPrefsExts.SetIntAndSave(name, value);
 		}
 	}
 }

@@ -290,7 +290,7 @@ namespace Menu.Screens {
                 // example, 3 units at a 100 px square gives 300 px.
                 leftGap = 2;
             } else if (!options.showInfoButton) {
-                leftGap = 3;
+                leftGap = 2;
             } else if (GeneralInfo.hasUnfollowedNetwork) {
                 leftGap = 0;
             } else {

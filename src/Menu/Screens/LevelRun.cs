@@ -124,7 +124,7 @@ namespace Menu.Screens
                 // The slide offset is the heading turned 90 degrees and divided by |x|+|z|. This
                 // gives a per-step nudge of at most 0.05, and the nudge then decays by ×0.9 each
                 // step in oldMoveStuff.
-                MP.slideVect = new Vector3(-MP.oldForce.z, 0, MP.oldForce.x) * 0.05f / (Mathf.Abs(MP.oldForce.x) + Mathf.Abs(MP.oldForce.z));
+                MP.slideVect = new Vector3(MP.oldForce.z, 0, -MP.oldForce.x) * 0.05f / (Mathf.Abs(MP.oldForce.x) + Mathf.Abs(MP.oldForce.z));
             }
         }
 

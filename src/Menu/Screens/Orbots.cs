@@ -64,9 +64,7 @@ namespace Menu.Screens {
 
             CS = ballPicker.GetComponent<skinDetails>();
 
-            // This is integer division, so 16:9 gives 1 and dFov starts at 80, and a portrait
-            // screen whose height is greater than its width divides by zero.
-            int aspect_ratio = Screen.width / Screen.height;
+            float aspect_ratio = (float)Screen.width / Screen.height;
             float dFov = 80f / aspect_ratio;
 
             // The clamp keeps dFov in 45..60, and the next line moves it 9/15 of the way from 60
