@@ -57,6 +57,7 @@ public class WorldsTests : GameTest {
 
     [Fact]
     public void AWorldOpensOnceTheLastLevelBeforeItHasAStar() {
+        GeneralInfo.prepare();
         GeneralInfo.setStarsAndCheckForAward(new Analytics.Data.Level(1, 30, false), 1);
         toWorlds();
         nextWorld();
@@ -111,6 +112,7 @@ public class WorldsTests : GameTest {
 
     [Fact]
     public void TheGridShowsStarsNewLevelsAndOffersOnlyTheFirstLockedLevel() {
+        GeneralInfo.prepare();
         GeneralInfo.setStarsAndCheckForAward(new Analytics.Data.Level(1, 1, false), 2);
         GeneralInfo.setPlayedLevel(1, 1, false);
         GeneralInfo.unlockLevel(1, 2);
