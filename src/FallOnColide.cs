@@ -23,8 +23,8 @@ public class FallOnColide : MonoBehaviour
             other.gameObject.transform.Rotate(new Vector3(50, 180, 0));
             other.gameObject.rigidbody.angularVelocity *= 0.4f;
 
-            LevelRun menu = (LevelRun)Menu.MenuBehaviour.menu.screen;
-            menu.setBusy(true, true);
+            LevelRun screen = (LevelRun)Menu.MenuBehaviour.menu.screen;
+            screen.setBusy(true, true);
 
             collided = true;
             robot = other.gameObject;

@@ -6,13 +6,13 @@ using Utils;
 public class RunZone : MonoBehaviour {
 	private bool inside = false;
     private bool activated = true;
-	private GameObject b1;
+	private GameObject ball;
     private float initialSpeed = 13f;
 
 	public bool conditionVelZNegative = false;
 
 
-    private bool p1;
+    private bool rollPending;
 	public float yRot = 0f;
 
     void Start () 
@@ -29,10 +29,10 @@ public class RunZone : MonoBehaviour {
                 if (!inside && activated)
                 {
                     activated = false;
-                    p1 = true;
-                    b1 = other.gameObject;
+                    rollPending = true;
+                    ball = other.gameObject;
                     GameObject player = ((ballMeta)LevelInfo.robot.GetComponent("ballMeta")).actualBall;
-					player.animation["run"].speed = 1.1f * b1.rigidbody.velocity.magnitude/initialSpeed;
+					player.animation["run"].speed = 1.1f * ball.rigidbody.velocity.magnitude/initialSpeed;
                     inside = true;
                     ((LevelRun)Menu.MenuBehaviour.menu.screen).setRunning(true);
                     player.animation.Play("toRobot");
@@ -81,17 +81,17 @@ public class RunZone : MonoBehaviour {
 		if (inside)
 		{
 
-			player.animation["run"].speed = 1.1f * b1.rigidbody.velocity.magnitude/initialSpeed;
+			player.animation["run"].speed = 1.1f * ball.rigidbody.velocity.magnitude/initialSpeed;
 
-			b1.transform.rotation = new Quaternion(0,0,0,0);
-			b1.transform.Rotate(new Vector3(0,180+yRot,0));
-			b1.rigidbody.angularVelocity *= 0;
-            if (b1.rigidbody.velocity.magnitude < 5)
+			ball.transform.rotation = new Quaternion(0,0,0,0);
+			ball.transform.Rotate(new Vector3(0,180+yRot,0));
+			ball.rigidbody.angularVelocity *= 0;
+            if (ball.rigidbody.velocity.magnitude < 5)
             {
                 goBall();
             }
-		} else if (!player.animation.isPlaying && p1 && !((LevelRun) Menu.MenuBehaviour.menu.screen).isBusy()){
-            p1 = false;
+		} else if (!player.animation.isPlaying && rollPending && !((LevelRun) Menu.MenuBehaviour.menu.screen).isBusy()){
+            rollPending = false;
 			player.animation.Play("roll");
 		}
 

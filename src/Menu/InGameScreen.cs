@@ -170,10 +170,10 @@ namespace Menu
             centerStyle = MenuAssets.Instance.getFontStyle(TextAnchor.MiddleCenter);
             centerStyleMin = MenuAssets.Instance.getFontStyle(TextAnchor.MiddleCenter);
 
-            var level = Mathf.RoundToInt(Screen.height * 0.045f);
+            var fontSize = Mathf.RoundToInt(Screen.height * 0.045f);
 
-            leftStyle.fontSize = rightStyle.fontSize = centerStyle.fontSize = level;
-            centerStyleMin.fontSize = Mathf.RoundToInt(level * 0.9f);
+            leftStyle.fontSize = rightStyle.fontSize = centerStyle.fontSize = fontSize;
+            centerStyleMin.fontSize = Mathf.RoundToInt(fontSize * 0.9f);
 
             // Indicator icons are square; timer sits on top and score one 1.2-icon step below,
             // with text boxes 1.5 icon widths to their right.

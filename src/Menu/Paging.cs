@@ -129,8 +129,8 @@ namespace Menu
         private void updateHOffset()
         {
             // Each frame moves up to 2.5 * Screen.width/48, roughly one page in 19 frames.
-            var bleh = Screen.width / 48;
-            var kek = hOffset;
+            var step = Screen.width / 48;
+            var oldHOffset = hOffset;
 
             if (Mathf.Abs(hOffsetMove) <= 2)
                 return;
@@ -143,7 +143,7 @@ namespace Menu
 
             offsetLocked = true;
 
-            hOffset -= hOffsetMove * bleh;
+            hOffset -= hOffsetMove * step;
 
             if (hOffset < 0)
             {
@@ -156,7 +156,7 @@ namespace Menu
             // direction; page 0 and the last page are handled by the clamps.
             for (var i = 1; i < sheets - 1; i++)
             {
-                if ((hOffset >= Screen.width * i && kek < Screen.width * i) || (hOffset <= Screen.width * i && kek > Screen.width * i))
+                if ((hOffset >= Screen.width * i && oldHOffset < Screen.width * i) || (hOffset <= Screen.width * i && oldHOffset > Screen.width * i))
                 {
                     offsetLocked = false;
                     hOffset = Screen.width * i;

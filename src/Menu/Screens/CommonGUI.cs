@@ -191,12 +191,12 @@ namespace Menu.Screens {
             // The loadResources guard checks btnControls, which is assigned in both device
             // branches, so the load runs exactly once.
             topLblBackground = new TextureDetails(MenuAssets.Instance.textRect, Resources.Load("Textures/UI/levels_top_line") as Texture);
-			float x = Screen.height * 0.15f;
-            float y = x * (Device.isGamestick ? 3 : 3);
+			float height = Screen.height * 0.15f;
+            float width = height * (Device.isGamestick ? 3 : 3);
             // Back and orbots buttons are three times as wide as high (0.15 × height) and sit at
             // the bottom corners.
-            btnBack = new TextureDetails(new Rect(Screen.height * 0.03f, Screen.height - MenuAssets.Instance.spacing / 2 - x, y, x), getButtonTexture("back"));
-            btnOrbots = new TextureDetails(new Rect(Screen.width - y - Screen.height * 0.03f, Screen.height - MenuAssets.Instance.spacing / 2 - x, y, x), getButtonTexture("orbots"));
+            btnBack = new TextureDetails(new Rect(Screen.height * 0.03f, Screen.height - MenuAssets.Instance.spacing / 2 - height, width, height), getButtonTexture("back"));
+            btnOrbots = new TextureDetails(new Rect(Screen.width - width - Screen.height * 0.03f, Screen.height - MenuAssets.Instance.spacing / 2 - height, width, height), getButtonTexture("orbots"));
             
             var ma = MenuAssets.Instance;
             {

@@ -50,12 +50,12 @@ namespace Menu.Screens {
 		private Rect screenRect;
 		
 		private void loadResources(){
-			float starty = Screen.height * 0.63f;
+			float height = Screen.height * 0.63f;
 			// The image keeps a 2:1 ratio at 63% of screen height and is centred horizontally.
-			float startx = starty * 2;
+			float width = height * 2;
 			
             controls = new TextureDetails(
-				new Rect(Screen.width / 2 - startx / 2, Screen.height * 0.15f, startx, starty),
+				new Rect(Screen.width / 2 - width / 2, Screen.height * 0.15f, width, height),
 				Resources.Load("controls_pc") as Texture
 			);
 			

@@ -17,26 +17,26 @@ namespace Menu.Screens {
 		public Credits(ScreenBase previous) : base(previous){
             commonGui = new CommonGUI(this, CommonGUI.Options.Builder.backOnly(goBack).build());
 		    if (creditsTexture == null) {
-		        float starty = Screen.height * 0.63f;
-		        float startx = starty * 2;
+		        float height = Screen.height * 0.63f;
+		        float width = height * 2;
 
 		        creditsTexture = new TextureDetails(
-		            new Rect(Screen.width / 2 - startx / 2, Screen.height * 0.15f, startx, starty),
+		            new Rect(Screen.width / 2 - width / 2, Screen.height * 0.15f, width, height),
 		            Resources.Load("credits" + (Device.isDesktop ? string.Empty : "_mobile")) as Texture);
 		        // Hotspot position differs between desktop and mobile because each uses a
 		        // different credits image.
 		        LORVARELRect = new Rect(
-		            Screen.width / 2 - startx / 2 + Screen.height * (Device.isDesktop ? 0.05f : 0.09f),
-		            Screen.height * (Device.isDesktop ? 0.23f : 0.46f), startx * 0.32f, startx * 0.25f * 0.8f);
+		            Screen.width / 2 - width / 2 + Screen.height * (Device.isDesktop ? 0.05f : 0.09f),
+		            Screen.height * (Device.isDesktop ? 0.23f : 0.46f), width * 0.32f, width * 0.25f * 0.8f);
 		        // MelvifenRect is computed but no button uses it.
-		        MelvifenRect = new Rect(Screen.width / 2 - startx / 2 + Screen.height * 0.09f,
-		            Screen.height * 0.2f, startx * 0.32f, startx * 0.25f * 0.7f);
+		        MelvifenRect = new Rect(Screen.width / 2 - width / 2 + Screen.height * 0.09f,
+		            Screen.height * 0.2f, width * 0.32f, width * 0.25f * 0.7f);
 		        // Two square icons, each 10% of the image width; Twitter sits 11% of the width to
 		        // the right of Facebook, leaving a 1% gap.
 		        FacebookRect = new Rect(Screen.width / 2 + Screen.height * 0.112f,
-		            Screen.height * 0.625f, startx * 0.1f, startx * 0.1f);
-		        TwitterRect = new Rect(Screen.width / 2 + Screen.height * 0.112f + startx * 0.11f,
-		            Screen.height * 0.625f, startx * 0.1f, startx * 0.1f);
+		            Screen.height * 0.625f, width * 0.1f, width * 0.1f);
+		        TwitterRect = new Rect(Screen.width / 2 + Screen.height * 0.112f + width * 0.11f,
+		            Screen.height * 0.625f, width * 0.1f, width * 0.1f);
 		    }
 		}
 		

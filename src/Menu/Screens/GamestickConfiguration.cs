@@ -99,15 +99,14 @@ namespace Menu.Screens
 			optionsPos = Screen.width / 2 - optionsWidth / 2 + Screen.width * 2;
 			gsCredits = new TextureDetails (new Rect (optionsPos, Screen.height * 0.15f, optionsWidth, optionsHeight), Resources.Load ("credits") as Texture);
 			
-			var audioWidth = Screen.height * 0.13f;
-			// Width and height are swapped where the rects are built, so the audio buttons come
-			// out 996:166 wide and 13% of screen height tall.
-			var audioHeight = audioWidth * 996f / 166f;
+			var audioHeight = Screen.height * 0.13f;
+			// The audio buttons keep the 996:166 aspect of their art at 13% of screen height.
+			var audioWidth = audioHeight * 996f / 166f;
 			// Centred on page 1, one screen width to the right.
-			var audioPos = Screen.width / 2 - audioHeight / 2 + Screen.width;
+			var audioPos = Screen.width / 2 - audioWidth / 2 + Screen.width;
 
-			gsMusic = new TextureDetails (new Rect (audioPos, Screen.height * 0.3f, audioHeight, audioWidth), Resources.Load ("btn_music_on") as Texture, Resources.Load ("btn_music_off") as Texture);
-			gsSound = new TextureDetails (new Rect (audioPos, Screen.height * 0.48f, audioHeight, audioWidth), Resources.Load ("btn_sounds_on") as Texture, Resources.Load ("btn_sounds_off") as Texture);
+			gsMusic = new TextureDetails (new Rect (audioPos, Screen.height * 0.3f, audioWidth, audioHeight), Resources.Load ("btn_music_on") as Texture, Resources.Load ("btn_music_off") as Texture);
+			gsSound = new TextureDetails (new Rect (audioPos, Screen.height * 0.48f, audioWidth, audioHeight), Resources.Load ("btn_sounds_on") as Texture, Resources.Load ("btn_sounds_off") as Texture);
 		}
 
 		private static bool button (TextureDetails textureDetails, Paging paging, bool useAltTexture)

@@ -645,10 +645,10 @@ namespace Menu.Screens
                     specialUse = Resources.Load("ability_bar_inuse") as Texture;
                     specialCooldown = Resources.Load("ability_bar_cooldown") as Texture;
                 }
-                float scrWidth = (Screen.width - width) / 2;
-                float scrHeight = Screen.height * (Utils.Device.isGamestick || Utils.Device.isDesktop ? 0.98f : 0.75f) - height;
-                GUI.DrawTexture(new Rect(scrWidth, scrHeight, width, height), specialTexture);
-                GUI.BeginGroup(new Rect(scrWidth, scrHeight, width * MP.specialCooldown / 3, height));
+                float x = (Screen.width - width) / 2;
+                float y = Screen.height * (Utils.Device.isGamestick || Utils.Device.isDesktop ? 0.98f : 0.75f) - height;
+                GUI.DrawTexture(new Rect(x, y, width, height), specialTexture);
+                GUI.BeginGroup(new Rect(x, y, width * MP.specialCooldown / 3, height));
                 GUI.DrawTexture(new Rect(0, 0, width, height), MP.specialFired ? specialCooldown : specialUse);
                 GUI.EndGroup();
             }

@@ -343,8 +343,8 @@ namespace Menu.Screens
 			}
 			float t = levelBase.height; 
 			// The highlight is taller than the button and centered on it vertically.
-			float ua = t * 1.34466f;
-			Rect rect = new Rect (levelBase.x, levelBase.y + levelBase.height / 2 - ua / 2, levelBase.width, ua);
+			float height = t * 1.34466f;
+			Rect rect = new Rect (levelBase.x, levelBase.y + levelBase.height / 2 - height / 2, levelBase.width, height);
 			
 			GUI.DrawTexture (rect, lvlSelect);
 			

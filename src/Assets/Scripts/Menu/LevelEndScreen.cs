@@ -152,9 +152,9 @@ namespace Assets.Scripts.Menu
                     dirFwd *= -1;
             }
 
-            float go = Time.deltaTime * -10 * dirFwd;
-            rot += go;
-            platform.transform.Rotate(new Vector3(0, go, 0));
+            float step = Time.deltaTime * -10 * dirFwd;
+            rot += step;
+            platform.transform.Rotate(new Vector3(0, step, 0));
 
             if(!playingA)
             {
