@@ -6,7 +6,7 @@ public class AdjustScale : MonoBehaviour
 
     void Start()
     {
-        float aspect = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
 
         // Only the x scale changes; at an aspect of 0.5634 the x scale equals vScale, and wider
         // screens shrink it.

@@ -45,7 +45,6 @@ namespace Analytics.Google {
 		
 		public Analytics() {
 			var accountId = "UA-00000000-0";
-			var clientId_ = clientId;
 			var appName = "Orborun";
 			var appVersion = global::Data.Version.Number;
 			// These indexes must match the custom metric slots set up in the Analytics property;
@@ -65,7 +64,7 @@ namespace Analytics.Google {
 			};
 			var url = Environment.GetEnvironmentVariable("GOOGLE_ANALYTICS_URL") ?? "http://www.google-analytics.com/collect";
 			
-			client = new Client(accountId, clientId_, appName, appVersion, metricIndexes, dimensionIndexes, url);
+			client = new Client(accountId, clientId, appName, appVersion, metricIndexes, dimensionIndexes, url);
 			business = new Business(client);
 			design = new Design(client);
 			quality = new Quality();

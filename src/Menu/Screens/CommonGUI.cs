@@ -201,14 +201,13 @@ namespace Menu.Screens {
             var ma = MenuAssets.Instance;
             {
                 float w = Screen.height * 0.08f;
-                float w2 = w;
                 float h = Screen.height * 0.06f;
                 // Coin and crystal icons with their counters sit along one row; at a height of
                 // 1000, h=60 and w=80, so coins start at x 54 and zetium at x 454.
-                coins = new TextureDetails(new Rect(h * 0.9f, h, w2, w), Resources.Load("coin1") as Texture);
-                coinsTextRect = new Rect(h * 0.9f + w2 * 1.25f, h, w2 * 4, w);
-                zetium = new TextureDetails(new Rect(h * 0.9f + w2 * 5, h, w2, w), Resources.Load("crystal") as Texture);
-                zetiumTextRect = new Rect(h * 0.9f + w2 * 6.15f, h, w2 * 3, w);
+                coins = new TextureDetails(new Rect(h * 0.9f, h, w, w), Resources.Load("coin1") as Texture);
+                coinsTextRect = new Rect(h * 0.9f + w * 1.25f, h, w * 4, w);
+                zetium = new TextureDetails(new Rect(h * 0.9f + w * 5, h, w, w), Resources.Load("crystal") as Texture);
+                zetiumTextRect = new Rect(h * 0.9f + w * 6.15f, h, w * 3, w);
             }
 			
             // The button group ends two and a half squares before the right edge; that space holds

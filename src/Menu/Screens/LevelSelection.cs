@@ -341,9 +341,8 @@ namespace Menu.Screens
 			if (!Device.isGamestick) {
 				return;
 			}
-			float t = levelBase.height; 
 			// The highlight is taller than the button and centered on it vertically.
-			float height = t * 1.34466f;
+			float height = levelBase.height * 1.34466f;
 			Rect rect = new Rect (levelBase.x, levelBase.y + levelBase.height / 2 - height / 2, levelBase.width, height);
 			
 			GUI.DrawTexture (rect, lvlSelect);

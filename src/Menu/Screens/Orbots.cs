@@ -74,7 +74,7 @@ namespace Menu.Screens {
             dFov = 60 - (60 - dFov) * (15f - 6f) / 15f;
             Camera.main.fieldOfView = dFov;
 
-            CS.robot = UnityEngine.Object.Instantiate(Resources.Load("robot_no" + GeneralInfo.activeRobot) as GameObject, CS.platform.transform.position, CS.platform.transform.rotation) as GameObject;
+            CS.robot = UnityEngine.Object.Instantiate(Resources.Load("robot_no" + GeneralInfo.activeRobot), CS.platform.transform.position, CS.platform.transform.rotation) as GameObject;
             CS.robot.animation.Play("idleShop");
             CS.robot.transform.parent = CS.platform.transform;
             CS.robot.transform.Rotate(new Vector3(0, 90, 0));
@@ -101,7 +101,7 @@ namespace Menu.Screens {
             // placement as in OnEnter.
             if (currentRobot != CS.spinnedRobot) {
                 UnityEngine.Object.Destroy(CS.robot);
-                CS.robot = UnityEngine.Object.Instantiate(Resources.Load("robot_no" + CS.spinnedRobot) as GameObject, CS.platform.transform.position, CS.platform.transform.rotation) as GameObject;
+                CS.robot = UnityEngine.Object.Instantiate(Resources.Load("robot_no" + CS.spinnedRobot), CS.platform.transform.position, CS.platform.transform.rotation) as GameObject;
                 CS.robot.animation.Play("idleShop");
                 CS.robot.transform.parent = CS.platform.transform;
                 CS.robot.transform.Rotate(new Vector3(0, 90, 0));
