@@ -553,7 +553,7 @@ public static class GeneralInfo
 	public static bool checkIfSkinsUnlocked(int robot, int skinCount) {
 		int skinsUnlocked = 0;
 
-		for (int i = 1; i <= 9; i++) {
+		for (int i = 1; i <= Data.Robots.skins; i++) {
 			if(!skinLocked(robot, i)) {
 				skinsUnlocked++;
 			}

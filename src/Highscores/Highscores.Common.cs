@@ -93,7 +93,7 @@ namespace Highscores
 
 		private void registerAllLeaderboards()
 		{
-			for (int world = 0; world < 4; world++)
+			for (int world = 0; world < Data.LevelInfo.worlds; world++)
 			{
 				string lb = getLeaderboardName(world);
 				int value = worldValue(world);
@@ -184,7 +184,7 @@ namespace Highscores
 		{
 			int sum = 0;
 			
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Data.LevelInfo.worlds; i++)
 			{
 				sum += worldValue(i);
 			}

@@ -46,7 +46,7 @@ namespace Menu.Screens
 				// Re-layout right away so the remaining buttons close the gap left by the one just
 				// followed.
 				this.repositionButtons ();
-				GeneralInfo.totalZetium += 5;
+				GeneralInfo.totalZetium += GeneralInfo.ZETIUM_FOR_FOLLOWING;
 				// Once every network is followed there is nothing left to offer, so the popup
 				// closes itself.
 				if (!GeneralInfo.hasUnfollowedNetwork) {
@@ -58,7 +58,7 @@ namespace Menu.Screens
 				Application.OpenURL (Data.Links.GOOGLE_PLUS);
 				design.freeZetiumGooglePlusLinkClicked ();
 				this.repositionButtons ();
-				GeneralInfo.totalZetium += 5;
+				GeneralInfo.totalZetium += GeneralInfo.ZETIUM_FOR_FOLLOWING;
 				if (!GeneralInfo.hasUnfollowedNetwork) {
 					this.goBack ();
 				}
@@ -68,7 +68,7 @@ namespace Menu.Screens
 				Application.OpenURL (Data.Links.FACEBOOK);
 				design.freeZetiumFacebookLinkClicked ();
 				this.repositionButtons ();
-				GeneralInfo.totalZetium += 5;
+				GeneralInfo.totalZetium += GeneralInfo.ZETIUM_FOR_FOLLOWING;
 				if (!GeneralInfo.hasUnfollowedNetwork) {
 					this.goBack ();
 				}

@@ -648,7 +648,7 @@ namespace Menu.Screens
                 float x = (Screen.width - width) / 2;
                 float y = Screen.height * (Utils.Device.isGamestick || Utils.Device.isDesktop ? 0.98f : 0.75f) - height;
                 GUI.DrawTexture(new Rect(x, y, width, height), specialTexture);
-                GUI.BeginGroup(new Rect(x, y, width * MP.specialCooldown / 3, height));
+                GUI.BeginGroup(new Rect(x, y, width * MP.specialCooldown / maxSpecialCooldown, height));
                 GUI.DrawTexture(new Rect(0, 0, width, height), MP.specialFired ? specialCooldown : specialUse);
                 GUI.EndGroup();
             }

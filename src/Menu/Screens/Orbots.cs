@@ -17,7 +17,7 @@ namespace Menu.Screens {
         /// </summary>
         public static readonly Dictionary<int, Data.Achievement> skinAchievements = new Dictionary<int, Data.Achievement> {
             {3, Data.Achievement.Purchase2SkinsEach},
-            {9, Data.Achievement.PurchaseEverySkin}
+            {Data.Robots.skins, Data.Achievement.PurchaseEverySkin}
         };
 
         const int BALL = 0;
@@ -46,7 +46,7 @@ namespace Menu.Screens {
         public Orbots(ScreenBase returnScreen, Vector3 originCameraRotation)
             : base(new TransitionFromOrbots(originCameraRotation, returnScreen)) {
             canNotChangeCoinsPopup = new Popups.Ok(this,
-                "You don't have enough coins, you need at least {0}. Go play some more or buy zetium!".enforceFormatWith(500));
+                "You don't have enough coins, you need at least {0}. Go play some more or buy zetium!".enforceFormatWith(GeneralInfo.COINS_FOR_ZETIUM));
             commonGui = new CommonGUI(this, CommonGUI.Options.Builder.backAndCoinsOnly(goBack).withScreenLabel("Orbots").build());
         }
 
@@ -267,7 +267,7 @@ namespace Menu.Screens {
             if (Controls.dPadRight || Controls.analogRight) {
                 // Skins 1..9 form a 3x3 grid: left and right move by 1, and up and down move by a
                 // row of 3.
-                if (CS.spinnedBall[CS.spinnedRobot] < 9) {
+                if (CS.spinnedBall[CS.spinnedRobot] < Data.Robots.skins) {
                     CS.gsSelectSkin = CS.spinnedBall[CS.spinnedRobot] + 1;
                 }
             } else if (Controls.dPadLeft || Controls.analogLeft) {
@@ -288,7 +288,7 @@ namespace Menu.Screens {
         void handleGamestickButtons() {
             if (Controls.btnRightShoulder) {
                 // Robot choice is limited to 1..3 here.
-                if (CS.spinnedRobot < 3) {
+                if (CS.spinnedRobot < Data.Robots.count) {
                     CS.gsSelectRobot = CS.spinnedRobot + 1;
                 }
             } else if (Controls.btnLeftShoulder) {

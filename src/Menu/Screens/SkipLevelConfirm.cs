@@ -20,7 +20,7 @@ namespace Menu.Screens {
             int haveZetium = GeneralInfo.totalZetium;
             // A bonus level costs 5 zetium and a normal level costs 3; if the player has less, the
             // popup is given the missing amount, e.g. 1 owned for a bonus means 4 needed.
-            int zetiumForUnlock = bonus ? 5 : 3;
+            int zetiumForUnlock = bonus ? GeneralInfo.ZETIUM_FOR_BONUS_UNLOCK : GeneralInfo.ZETIUM_FOR_UNLOCK;
             if (haveZetium >= zetiumForUnlock) {
                 return new SkipLevelConfirm(world, level, zetiumForUnlock, bonus,
                                             getText(zetiumForUnlock, bonus), previous);

@@ -26,7 +26,7 @@ namespace Menu.Screens
         public WorldSelection(ScreenBase previous)
             : base(previous)
         {
-            paging = new Paging(4);
+            paging = new Paging(Data.LevelInfo.worlds);
             commonGui = new CommonGUI(this, CommonGUI.Options.Builder.apply()
                 .withBack(goBack)
                 .withHighScore(() => this.menu.screen = ShowHighscores.apply(this))
@@ -150,7 +150,7 @@ namespace Menu.Screens
 
         private void loadResources()
         {
-            worldTextures = new Texture[4];
+            worldTextures = new Texture[Data.LevelInfo.worlds];
             gsWorlds = new TextureDetails(
                 new Rect(
                     (Screen.width / 2 - MenuAssets.Instance.gsw / 2),

@@ -17,7 +17,7 @@ namespace Assets.Scripts.Menu
         /// push is the off-screen slide distance, Screen.width minus the rows' left edge; it is
         /// evaluated once when the class loads.
         /// </summary>
-        protected static float leftDiv = 2.3f, topDiv = 4f, push = Screen.width - Screen.width/2.3f, textShiftSpeed = 2.5f;
+        protected static float leftDiv = 2.3f, topDiv = 4f, push = Screen.width - Screen.width/leftDiv, textShiftSpeed = 2.5f;
 
         private bool playingA;
         private bool won;
