@@ -15,7 +15,7 @@ public class FallOnColide : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // The busy check stops a second fall or a win from starting another one.
-        if (other.gameObject.CompareTag("veik") && !((LevelRun)Menu.MenuBehaviour.menu.screen).isBusy())
+        if (other.gameObject.CompareTag(GeneralInfo.TAG_PLAYER) && !((LevelRun)Menu.MenuBehaviour.menu.screen).isBusy())
         {
             ((ballMeta)Utils.LevelInfo.robot.GetComponent("ballMeta")).actualBall.animation.Play("fall");
             other.gameObject.transform.rotation = Camera.main.transform.localRotation;

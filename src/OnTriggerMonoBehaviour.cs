@@ -32,7 +32,7 @@ public abstract class OnTriggerMonoBehaviour : MonoBehaviour {
 
   public Target[] targets;
 
-  public string triggeredByTag = "veik";
+  public string triggeredByTag = GeneralInfo.TAG_PLAYER;
 
   protected abstract IEnumerator transformTargets(Target[] scriptTargets);
 

@@ -22,7 +22,7 @@ public class RunZone : MonoBehaviour {
 
 	void OnTriggerEnter (Collider other) 
 	{
-		if (other.gameObject.CompareTag ("veik")) 
+		if (other.gameObject.CompareTag (GeneralInfo.TAG_PLAYER)) 
 		{
             if(!conditionVelZNegative || other.gameObject.rigidbody.velocity.z < 0)
             {
@@ -55,7 +55,7 @@ public class RunZone : MonoBehaviour {
 
 	void OnTriggerExit (Collider other) 
 	{
-		if (other.gameObject.CompareTag ("veik") && inside)
+		if (other.gameObject.CompareTag (GeneralInfo.TAG_PLAYER) && inside)
 		{
             goBall();
 		}

@@ -14,7 +14,7 @@ public class ShowTutorialOnCollide : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-        if (other.gameObject.CompareTag ("veik") && !GeneralInfo.tutIsPassed(tutorNumber))
+        if (other.gameObject.CompareTag (GeneralInfo.TAG_PLAYER) && !GeneralInfo.tutIsPassed(tutorNumber))
 		{
             ((LevelRun) Menu.MenuBehaviour.menu.screen).showTutorial(tutorNumber);
             GeneralInfo.passTutor(tutorNumber);

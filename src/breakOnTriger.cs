@@ -28,7 +28,7 @@ public class BreakOnTriger : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         
-        if (other.gameObject.CompareTag("veik"))
+        if (other.gameObject.CompareTag(GeneralInfo.TAG_PLAYER))
         {
             // At 4 or below the pane acts as a wall, see the else branch.
             if (other.rigidbody.velocity.magnitude > 4)

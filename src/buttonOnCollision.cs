@@ -11,7 +11,7 @@ public class ButtonOnCollision : MonoBehaviour
 	public ParticleSystem particleSystemToDisable;
 	public ParticleSystem particleSystemToEnable;
 	public bool toggleEmitting = false;
-	public string triggeredByTag = "veik";
+	public string triggeredByTag = GeneralInfo.TAG_PLAYER;
 
 	void OnTriggerEnter(Collider other)
 	{

@@ -11,7 +11,7 @@ public class collectable : MonoBehaviour{
   
 	void OnTriggerEnter (Collider other) {
     // The cast below throws unless the current screen is a LevelRun.
-    if(other.gameObject.CompareTag("veik")) {
+    if(other.gameObject.CompareTag(GeneralInfo.TAG_PLAYER)) {
       var veik = other.gameObject;
       ((LevelRun)MenuBehaviour.menu.screen).accelerate (power);
       if(GeneralInfo.soundOn) veik.audio.Play();

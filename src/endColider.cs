@@ -16,7 +16,7 @@ public class EndColider : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if (other.gameObject.CompareTag("veik"))
+		if (other.gameObject.CompareTag(GeneralInfo.TAG_PLAYER))
 		{
 			((LevelRun)Menu.MenuBehaviour.menu.screen).doWin();
 			gameObject.collider.enabled = false;

@@ -9,7 +9,7 @@ public class wormholeColider : MonoBehaviour {
 	
   void OnTriggerEnter(Collider other) {
     // With no destination set, the wormhole does nothing.
-    if(other.gameObject.CompareTag("veik") && destinationWormhole != null) {//vai paatrums ir cervorma
+    if(other.gameObject.CompareTag(GeneralInfo.TAG_PLAYER) && destinationWormhole != null) {//vai paatrums ir cervorma
       other.gameObject.transform.position = destinationWormhole.transform.position;//teleport to next worm
       // The camera jumps along with the ball, to 1 unit above and 1 unit behind the exit.
       Camera.main.transform.position = destinationWormhole.transform.position + new Vector3(0, 1, 0) - (destinationWormhole.transform.forward);

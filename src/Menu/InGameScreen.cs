@@ -140,7 +140,7 @@ namespace Menu
 
         public override void goBack()
         {
-            menu.screen = new Screens.Loading(menu, previous, "sc2");
+            menu.screen = new Screens.Loading(menu, previous, GeneralInfo.MAIN_SCENE);
             // Resets the time scale, which pausing may have set to zero, so the menu scene runs
             // normally.
             Time.timeScale = 1;

@@ -71,7 +71,7 @@ namespace Menu
         /// </summary>
         public bool mustKeepInScene(GameObject gobj)
         {
-            return gobj.transform.parent != null || gobj.CompareTag("Menu") || gobj.CompareTag("KeepBetweenScenes")
+            return gobj.transform.parent != null || gobj.CompareTag(GeneralInfo.TAG_MENU) || gobj.CompareTag(GeneralInfo.TAG_KEEP_BETWEEN_SCENES)
                    || gobj.name == "prime[31]" || Analytics.instance.get.mustKeepInScene(gobj);
         }
     }
@@ -170,7 +170,7 @@ namespace Menu
             
             var go = new GameObject();
             go.AddComponent(typeof (MenuBehaviour));
-            go.tag = "Menu";
+            go.tag = GeneralInfo.TAG_MENU;
 
             menu = new Menu(go.GetComponent<MenuBehaviour>(), false);
 

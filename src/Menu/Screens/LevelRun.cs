@@ -191,7 +191,7 @@ namespace Menu.Screens
                 var objs = (Object.FindObjectsOfType(typeof(GameObject))) as GameObject[];
                 for (var i = 0; i < objs.Length; i++)
                 {
-                    if (!menu.mustKeepInScene(objs[i]) && objs[i] != Camera.main.gameObject && (!objs[i].CompareTag("Lights"))) Object.Destroy(objs[i]);
+                    if (!menu.mustKeepInScene(objs[i]) && objs[i] != Camera.main.gameObject && (!objs[i].CompareTag(GeneralInfo.TAG_LIGHTS))) Object.Destroy(objs[i]);
 
                 }
                 showEndScreen();

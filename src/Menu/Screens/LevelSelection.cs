@@ -426,7 +426,7 @@ namespace Menu.Screens
 				Highscores.Highscores.Instance.achieve(new AchievementUnlockWorld(world + 1));
 			}
 			string text = string.Format ("Congratulations! You have completed {0} world. Now try {1} world!", GeneralInfo.getWorldName (world), GeneralInfo.getWorldName (world + 1));
-			menu.screen = new Loading (menu, new global::Menu.Popups.Ok (previous, text), "sc2");
+			menu.screen = new Loading (menu, new global::Menu.Popups.Ok (previous, text), GeneralInfo.MAIN_SCENE);
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace Menu.Screens
 				}
 				// The Menu-tagged object is remembered so that its duplicate from the new scene
 				// can be destroyed after loading.
-				if (o.CompareTag ("Menu")) {
+				if (o.CompareTag (GeneralInfo.TAG_MENU)) {
 					menuGameObject = o;
 				}
 			}
@@ -76,7 +76,7 @@ namespace Menu.Screens
 			foreach (GameObject o in allObjects) {
 				// Removes duplicate menu objects brought in by the loaded scene, keeping the
 				// original.
-				if (o.CompareTag ("Menu") && o != menuGameObject) {
+				if (o.CompareTag (GeneralInfo.TAG_MENU) && o != menuGameObject) {
 					Object.Destroy (o);
 				}
 			}
